@@ -106,7 +106,7 @@ namespace BraraDor.Email.Tests
             Assert.Equal("\"Sam Roe\" <sam@example.org>", message.Headers["Sender"]);
             Assert.Equal("\"Bob Day\" <bob@example.org>, tom@example.org", message.Headers["To"]);
             Assert.Equal("\"Cid Fox\" <cid@example.org>", message.Headers["Cc"]);
-            Assert.Equal("Minutes", message.Subject);
+            Assert.Contains("Subject: Minutes\r\n", message.Data);
             Assert.Equal("<p>See the file.</p>", message.MessageParts[0].BodyData);
             Assert.Contains("Content-Type: text/html", message.Data);
             SmtpMessagePart attachment = Assert.Single(message.MessageParts.Skip(1));
