@@ -83,6 +83,9 @@ namespace BraraDor.Email.Tests
 
 
 
+        /// <summary>
+        /// Every part of a message reaches the server, the BCC address in no header.
+        /// </summary>
         [Fact]
         public void Send_DeliversTheWholeMessage()
         {
@@ -118,6 +121,9 @@ namespace BraraDor.Email.Tests
 
 
 
+        /// <summary>
+        /// Each recipient is received once, in the first of To, CC, BCC, and each attachment once.
+        /// </summary>
         [Fact]
         public void Send_DropsDuplicateRecipientsAndAttachments()
         {
@@ -145,6 +151,9 @@ namespace BraraDor.Email.Tests
 
 
 
+        /// <summary>
+        /// After ClearEmailData the next message carries only its own data.
+        /// </summary>
         [Fact]
         public void ClearEmailData_KeepsOnlyTheServerForTheNextMessage()
         {
@@ -176,6 +185,9 @@ namespace BraraDor.Email.Tests
 
 
 
+        /// <summary>
+        /// Each failure gives false and the error text, and nothing is sent.
+        /// </summary>
         [Fact]
         public void Send_ReturnsFalseWithTheErrorText()
         {
