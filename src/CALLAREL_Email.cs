@@ -621,7 +621,7 @@ namespace BraraDor.Email
         private bool RemoveExistingAddress(CALLAREL_EmailAddress m, List<CALLAREL_EmailAddress> list)
         {
             if (m == null) return false;
-            return RemoveExistingAddress1(m.Address, list);
+            return this.RemoveExistingAddress(m.Address, list);
         }
 
 
@@ -632,7 +632,7 @@ namespace BraraDor.Email
         /// <param name="address">Original address to match its address to removed addresses.</param>
         /// <param name="list">List of address to remove the matching address from.</param>
         /// <returns>true if address removed, otherwise false.</returns>
-        private bool RemoveExistingAddress1(string address, List<CALLAREL_EmailAddress> list)
+        private bool RemoveExistingAddress(string address, List<CALLAREL_EmailAddress> list)
         {
             if (list == null || list.Count < 1) return false;
             // The method returns straight after the single Remove, so the enumerator is never
