@@ -293,9 +293,9 @@ namespace BraraDor.Email
             // The From and Sender objects are dropped, so the next Set_Email_From or
             // Set_Email_Sender builds new ones.
             this._email_From = null;
-            if (this._email_From != null)
+            if (this._email_Sender != null)
             {
-                this._email_From.Clear();
+                this._email_Sender.Clear();
             }
             this._email_Sender = null;
             if (this._listAddressTo != null)
