@@ -80,13 +80,12 @@ namespace BraraDor.Email
                 {
                     return null;
                 }
-                NetworkCredential credential = new NetworkCredential()
+                return new NetworkCredential()
                 {
                     Domain = this.SMTPServer_Credentials_Domain,
                     Password = this.SMTPServer_Credentials_UserPassword,
                     UserName = this.SMTPServer_Credentials_UserName
                 };
-                return credential;
             }
 
         }
